@@ -1,0 +1,8 @@
+CREATE TABLE [dbo].[EW$Misadex_ReportGenerator_Ledger] (
+    [LedgerType] int NOT NULL,
+    [Document No_] nvarchar(20) NOT NULL,
+    [Line No_] int NOT NULL,
+    [Quantity] decimal(38,20) NOT NULL,
+    [Settled Quantity] decimal(38,20) NOT NULL,
+    PRIMARY KEY ([LedgerType], [Document No_], [Line No_])
+);
